@@ -175,7 +175,7 @@ public class RobotTank : Tank
 
         // Each outfit slot is rolled on its own against this chance, and a slot that misses gets
         // id 0.
-        float probability = stateController.level / Constants.LEVEL_BONUS_HP.Length / Constants.LEVEL_BONUS_HP.Length;
+        float probability = (float)stateController.level / Constants.LEVEL_BONUS_HP.Length / Constants.LEVEL_BONUS_HP.Length;
 
         tankRPC.SetTankIdSync(data.id,
             1,

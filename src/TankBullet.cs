@@ -78,7 +78,7 @@ public class TankBullet : TankShot
     public virtual void DoExplosionDamage()
     {
         if (explosionDamagePrefab == null) { return; }
-        if (rootBullet == this || _myRB != null)
+        if (rootBullet == this && _myRB != null)
         {
             // Records the final horizontal velocity for the flight data before the damage object
             // is spawned.

@@ -56,7 +56,7 @@ public class TutorialCall : MonoBehaviour
 
     #region Unity Events
     // Unity Engine
-    public void Start ()            { _startTime = Time.time; _startFrame = afterFrames; TryToCallMethod(Function.Start); }
+    public void Start ()            { _startTime = Time.time; _startFrame = Time.frameCount; TryToCallMethod(Function.Start); }
     public void Update ()           { TryToCallMethod(Function.Update); CallAfterSeconds(); CallAfterFrames(); }
     private void CallAfterFrames()
     {

@@ -95,9 +95,9 @@ public class ZoomCameraController {
 
         // Camera center
         float newX = (minX + maxX) / 2f;
-        // Weighting by 0.6 instead of 0.5 lifts the centre above the midpoint, e.g. a span of 0 to
-        // 10 gives 6.
-        float newY = (minY + maxY) * 0.6f;
+        // 0.6 of the way up instead of 0.5 lifts the centre above the midpoint, e.g. a span of 0 to
+        // 10 gives 6 and -12 to 8 gives 0.
+        float newY = minY + (maxY - minY) * 0.6f;
 
         // Distance
         float distZX = (maxX - minX) * _distRatioZFromX;

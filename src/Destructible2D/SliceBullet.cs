@@ -2,7 +2,7 @@ using UnityEngine;
 
 namespace Destructible2D
 {
-    public class SliceBullet : LaserBullet
+    public class SliceBullet : TankLaserBullet
     {
 
         //The shape of the slice when it stamps the Destructibles in the scene

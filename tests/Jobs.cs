@@ -1,0 +1,462 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using UnityEngine;
+using Xunit;
+using Object = UnityEngine.Object;
+using Random = UnityEngine.Random;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+// One short test a job of shared/JOBS.md, on the scene the start builds.
+public class Jobs
+{
+    // The core tutorials done and a room entered; then, if place, me at myX and the robot held still at robotX.
+    public static RobotTank Room(float myX = -10, float robotX = 10, bool place = true)
+    {
+        Random.InitState(1);
+        Scene.Build();
+        Scene.tutorials[0].isCompleted = Scene.tutorials[1].isCompleted = true;
+        Scene.map.isDojo = false;
+        Scene.game.EnterRoom();
+        Host.Frame();
+        RobotTank robot = RobotTank.allRobotTanks[0];
+        if (place)
+        {
+            robot.gunController.isEnabled = false;
+            Scene.me.TeleportTo(new Vector2(myX, 0.3f));
+            robot.TeleportTo(new Vector2(robotX, 0.3f));
+        }
+        return robot;
+    }
+
+    public static void Until(Func<bool> done, float seconds)
+    {
+        for (int i = 0; i < seconds * 50 && !done(); i++)
+        {
+            Host.Frame();
+        }
+    }
+
+    // A blast of the shooter's at pos, as a shell's explosion leaves.
+    static void Blast(Vector3 pos, Tank shooter)
+    {
+        Object.Instantiate(Scene.cards["Shell"].prefab.GetComponent<TankBullet>().explosionDamagePrefab, pos, Quaternion.identity)
+            .GetComponent<BulletDamage>().SetShooterTank(shooter);
+        Host.Frame();
+    }
+
+    public static string Log(Action action)
+    {
+        TextWriter console = Console.Out;
+        StringWriter log = new StringWriter();
+        Console.SetOut(log);
+        try
+        {
+            action();
+        }
+        finally
+        {
+            Console.SetOut(console);
+        }
+        return log.ToString();
+    }
+
+    public static void Drag(Vector3 from, Vector3 to)
+    {
+        Input.mousePosition = from;
+        Input.mouseDown = true;
+        Host.Frame();
+        Input.mousePosition = to;
+        Input.mouseUp = true;
+        Host.Frame();
+    }
+
+    static string Text(string path)
+    {
+        return Scene.ui.transform.Find(path).GetComponent<UILabel>().text;
+    }
+
+    [Fact]
+    public void Job01_RobotJoinsWithTeamSpawnRatingLevelAndCharacter()
+    {
+        RobotTank robot = Room(place: false);
+        Assert.Equal(Team.Blue, robot.stateController.team);
+        Assert.Equal(new Vector2(30, 0.3f), robot.GetPosition());
+        Assert.Equal(CharacterDatabase.GetData(robot.viewController.characterId).name, robot.stateController.name);
+        Assert.Equal(robot.aiController.GetLevel(robot.stateController.rating), robot.stateController.level);
+    }
+
+    [Fact]
+    public void Job02_RobotMovesTowardMeAndFiresOnItsTimer()
+    {
+        RobotTank robot = Room(-30, 30);
+        robot.gunController.isEnabled = true;
+        Until(() => Array.Exists(Object.FindObjectsOfType<TankShot>(), shot => shot.shooterTank == robot), 25);
+        Assert.Contains(Object.FindObjectsOfType<TankShot>(), shot => shot.shooterTank == robot);
+        Assert.InRange(robot.GetPosition().x, -5.1f, 29f);
+    }
+
+    [Fact]
+    public void Job03_RobotRevivesAtASafePointFourToEightSecondsAfterDying()
+    {
+        RobotTank robot = Room();
+        robot.Damage(10000, Scene.me);
+        Until(() => robot.stateController.isAlive, 9);
+        Assert.InRange(Time.time, 4f, 8.1f);
+        Assert.Equal(new Vector2(30, 0.3f), robot.GetPosition());
+    }
+
+    [Fact]
+    public void Job04_RobotEmotesAfterBeingKilled()
+    {
+        RobotTank robot = Room();
+        robot.tankAI.emotionChance = 1f;
+        List<string> texts = new List<string>();
+        TankEmotion.emotionTextShownEvent += (pos, text) => texts.Add(text);
+        robot.Damage(10000, Scene.me);
+        Host.Run(5.1f);
+        Assert.Single(texts);
+    }
+
+    [Fact]
+    public void Job05_CannonShellDamagesTheTankItHitsAndGoesBackToThePool()
+    {
+        RobotTank robot = Room();
+        TankShot shell = Scene.Lob("Shell", robot);
+        Host.Run(4f);
+        Assert.Equal(robot.hpController.maxHP - 100, robot.hpController.hp);
+        Assert.False(shell.gameObject.activeSelf);
+    }
+
+    [Fact]
+    public void Job06_GunBulletFliesToItsDestinationAndDespawns()
+    {
+        Room();
+        TankGunBullet bullet = (TankGunBullet)Scene.Fire("Gun", 90, 0.1f);
+        Host.Run(1f);
+        Assert.Equal(bullet.bulletDestPos, bullet.transform.position);
+        Assert.False(bullet.gameObject.activeSelf);
+    }
+
+    [Fact]
+    public void Job07_LaserExplodesOnTheTankAndOnTheFloor()
+    {
+        RobotTank robot = Room();
+        Scene.Lob("Laser", robot);
+        Host.Run(4f);
+        Assert.Equal(robot.hpController.maxHP - 120, robot.hpController.hp);
+    }
+
+    [Fact]
+    public void Job08_SliceBeamCutsFromWhereItWasEnabledToWhereItDespawned()
+    {
+        TankShot slice = Scene.Lob("Slice", Room());
+        Vector2 start = slice.transform.position;
+        Host.Run(2f);
+        Destructible2D.D2dDestructible floor = GameObject.Find("Floor").GetComponent<Destructible2D.D2dDestructible>();
+        Assert.Equal(1, floor.sliceCount);
+        Assert.Equal(start, floor.lastSliceStart);
+        Assert.Equal((Vector2)slice.transform.position, floor.lastSliceEnd);
+    }
+
+    [Fact]
+    public void Job09_TeleportBulletMovesItsShooterTenUnitsAboveWhereItLands()
+    {
+        TankShot bullet = Scene.Lob("Teleport", Room());
+        Until(() => Scene.me.GetPosition().y > 5, 4);
+        Assert.Equal((Vector2)bullet.transform.position + Vector2.up * 10, Scene.me.GetPosition());
+    }
+
+    [Fact]
+    public void Job10_SwapBulletSwapsShooterAndTheTankItHits()
+    {
+        RobotTank robot = Room();
+        TankShot bullet = Scene.Lob("Swap", robot);
+        Until(() => robot.GetPosition().y > 5, 4);
+        Assert.Equal(new Vector2(-10, 10.3f), robot.GetPosition());
+        Assert.Equal((Vector2)bullet.transform.position + Vector2.up * 10, Scene.me.GetPosition());
+    }
+
+    [Fact]
+    public void Job11_TornadoBulletSetsAGustAtItsLandingXForTwentySeconds()
+    {
+        TankShot bullet = Scene.Lob("Tornado", Room());
+        Until(() => !bullet.gameObject.activeSelf, 4);
+        Host.Run(1.1f);
+        GameObject gust = GameObject.Find("Weather/Tornado");
+        Assert.Equal(bullet.transform.position.x, gust.transform.position.x, 1);
+        Host.Run(19f);
+        Assert.False(gust.activeSelf);
+    }
+
+    [Fact]
+    public void Job12_TunnelBulletDigsThroughTheFloorAndExplodesWhereItComesOut()
+    {
+        Room();
+        TankBullet tunnel = (TankBullet)Scene.Fire("Tunnel", 60, 0.5f);
+        Until(() => tunnel.bInfo.isThroughTunnel, 3);
+        Until(() => !tunnel.gameObject.activeSelf, 3);
+        Assert.InRange(tunnel.transform.position.y, -1f, 0.5f);
+        Assert.Contains(Object.FindObjectsOfType<BulletDamage>(), damage => damage.bullet == tunnel);
+    }
+
+    [Fact]
+    public void Job13_TrapSeenByItsOwnerGoesOffOnlyAfterItArms()
+    {
+        RobotTank robot = Room();
+        Trap trap = (Trap)Scene.Fire("Trap", 0, 0.1f);
+        Scene.me.TeleportTo(new Vector2(-30, 0.3f));
+        Assert.True(trap.transform.Find("Model").gameObject.activeSelf);
+        Blast(trap.transform.position, robot);
+        Assert.True(trap.gameObject.activeSelf);
+        Host.Run(2f);
+        Blast(trap.transform.position, robot);
+        Assert.False(trap.gameObject.activeSelf);
+    }
+
+    [Fact]
+    public void Job14_StunTrapPinsTheTankThatDrivesOntoItAndExplodes()
+    {
+        RobotTank robot = Room();
+        TankShot trap = Scene.Fire("StunTrap", 0, 0.1f);
+        Scene.me.TeleportTo(new Vector2(-30, 0.3f));
+        Host.Run(2.1f);
+        robot.TeleportTo(new Vector2(-8.5f, 0.3f));
+        Host.Run(0.1f);
+        Assert.Equal((Vector2)trap.transform.position, robot.GetPosition());
+        Assert.Equal(robot.hpController.maxHP - 80, robot.hpController.hp);
+    }
+
+    [Fact]
+    public void Job15_TeleportTrapMovesItsOwnerAboveTheTankThatSetItOff()
+    {
+        RobotTank robot = Room();
+        TankShot trap = Scene.Fire("TeleportTrap", 0, 0.1f);
+        Scene.me.TeleportTo(new Vector2(-30, 0.3f));
+        Host.Run(2.1f);
+        Blast(trap.transform.position, robot);
+        Assert.Equal(robot.GetPosition() + Vector2.up * 10, Scene.me.GetPosition());
+    }
+
+    [Fact]
+    public void Job16_ShadowHookPullsTheHookedTankToFourUnitsFromTheShooter()
+    {
+        RobotTank robot = Room(-10, 5);
+        Scene.Fire("ShadowHook", 0, 0.1f);
+        Host.Run(3f);
+        Assert.Equal(4f, Vector2.Distance(robot.GetPosition(), Scene.me.GetPosition()), 1);
+    }
+
+    [Fact]
+    public void Job17_StretchingFistDamagesAndPushesTheFirstEnemyTank()
+    {
+        RobotTank robot = Room(-10, -5);
+        Scene.Fire("Fist", 0, 0.1f);
+        Host.Run(2f);
+        Assert.Equal(robot.hpController.maxHP - 120, robot.hpController.hp);
+        Assert.True(robot.GetPosition().x > -3f);
+    }
+
+    [Fact]
+    public void Job18_WindChangerSetsANewWindAndPointsTheIndicator()
+    {
+        Room();
+        Vector2 oldWind = OnlineGameRoundController.wind;
+        float angle = Scene.Fire("WindChanger", 90, 0.1f).transform.Find("Arrow").localEulerAngles.z * Mathf.Deg2Rad;
+        Assert.NotEqual(oldWind, OnlineGameRoundController.wind);
+        Assert.Equal(OnlineGameRoundController.wind.normalized, new Vector2(Mathf.Cos(angle), Mathf.Sin(angle)));
+    }
+
+    [Fact]
+    public void Job19_FloatTextShowsForItsDurationFadingOut()
+    {
+        Scene.Build();
+        new FloatText("Hello").Show();
+        Host.Frame();
+        UILabel label = Scene.ui.transform.Find("FloatText/Label").GetComponent<UILabel>();
+        Assert.Equal("Hello", label.text);
+        Host.Run(2f);
+        Assert.InRange(label.alpha, 0.4f, 0.6f);
+        Host.Run(1f);
+        Assert.False(label.gameObject.activeSelf);
+    }
+
+    [Fact]
+    public void Job20_TutorialCallStartsAfterItsFramesAndSeconds()
+    {
+        Scene.Build();
+        Host.Run(0.06f);
+        Assert.False(TutorialManager.IsTutorialRunning(1));
+        Host.Frame();
+        Assert.True(TutorialManager.IsTutorialRunning(1));
+        TutorialManager.CallMethod(Scene.tutorials[0].gameObject, TutorialCall.Method.Skip);
+        Host.Run(0.92f);
+        Assert.False(TutorialManager.IsTutorialRunning(2));
+        Host.Frame();
+        Assert.True(TutorialManager.IsTutorialRunning(2));
+    }
+
+    [Fact]
+    public void Job21_ClickAndHoldStepsCompleteOnTheirTargetAndARefusedTargetLogsAnError()
+    {
+        Scene.Build();
+        Host.Run(0.1f);
+        Assert.True(Scene.fireButton.GetComponent<Animation>().IsPlaying("HandTap"));
+        Scene.fireButton.SendMessage("OnClick");
+        Host.Run(0.04f);
+        Scene.fireButton.SendMessage("OnPress", true);
+        Host.Frame();
+        Assert.True(Scene.tutorials[0].transform.GetChild(2).GetComponent<TutorialOnDrag>().enabled);
+        Assert.Null(Scene.fireButton.GetComponent<Animation>());
+        string log = Log(() => TutorialManager.CallMethod(Scene.tutorials[2].gameObject, TutorialCall.Method.Start));
+        Assert.Contains("Target object is not an UI, targetPath=Floor", log);
+    }
+
+    // Tutorial 1 started and moved on to its drag step.
+    public static void ToDragStep()
+    {
+        Scene.Build();
+        TutorialManager.CallMethod(Scene.tutorials[0].gameObject, TutorialCall.Method.Start);
+        TutorialManager.CallMethod(Scene.tutorials[0].gameObject, TutorialCall.Method.Complete);
+        TutorialManager.CallMethod(Scene.tutorials[0].gameObject, TutorialCall.Method.Complete);
+    }
+
+    [Fact]
+    public void Job22_DragStepCompletesOnALongEnoughDragTheSetWayOnly()
+    {
+        ToDragStep();
+        Drag(new Vector3(300, 300), new Vector3(450, 300));
+        Assert.False(Scene.tutorials[0].isCompleted);
+        Drag(new Vector3(300, 300), new Vector3(200, 400));
+        Assert.True(Scene.tutorials[0].isCompleted);
+    }
+
+    [Fact]
+    public void Job23_DojoValidatorStartsATutorialInTheDojoOnly()
+    {
+        Scene.Build();
+        Scene.map.isDojo = false;
+        TutorialManager.CallMethod(Scene.tutorials[1].gameObject, TutorialCall.Method.Start);
+        Assert.False(TutorialManager.IsTutorialRunning(2));
+        Scene.map.isDojo = true;
+        TutorialManager.CallMethod(Scene.tutorials[1].gameObject, TutorialCall.Method.Start);
+        Assert.True(TutorialManager.IsTutorialRunning(2));
+    }
+
+    [Fact]
+    public void Job24_AchievementsPageHasASlotPerAchievementAndToggles()
+    {
+        Scene.Build();
+        Host.Frame();
+        Transform grid = Scene.ui.transform.Find("Achievements/Grid");
+        AchievementManager.ToggleUI();
+        Assert.True(grid.gameObject.activeSelf);
+        Assert.Equal(4, grid.childCount);
+        Assert.Equal("FirstKill", grid.GetChild(1).GetComponent<UILabel>().text);
+        AchievementManager.ToggleUI();
+        Assert.False(grid.gameObject.activeSelf);
+    }
+
+    [Fact]
+    public void Job25_EndingSlotsShowNameScoreTankAndRating()
+    {
+        RobotTank robot = Room();
+        robot.Damage(10000, Scene.me);
+        Host.Run(8.1f);
+        robot.Damage(10000, Scene.me);
+        Host.Frame();
+        Assert.Equal("You", Text("Ending/Slot0/Name"));
+        Assert.Equal("2", Text("Ending/Slot0/Score"));
+        Assert.Equal(RankManager.rating.ToString(), Text("Ending/Slot0/Rating"));
+        Assert.Equal("+20", Text("Ending/Slot0/RatingChange"));
+        Assert.Equal(1, Scene.ui.transform.Find("Ending/Slot0/Icon").childCount);
+        Assert.Equal(robot.stateController.name, Text("Ending/Slot1/Name"));
+    }
+
+    [Fact]
+    public void Job26_EnergyBarRefillsWhileMyTankLivesAndEmptiesOnDeath()
+    {
+        RobotTank robot = Room();
+        UISprite bar = Scene.ui.transform.Find("EnergyBar/Bar").GetComponent<UISprite>();
+        Assert.Equal(85, bar.width);
+        Host.Run(1.8f);
+        Assert.Equal(114, bar.width);
+        Assert.Equal("4", Text("EnergyBar/Energy"));
+        Scene.me.Damage(10000, robot);
+        Assert.False(bar.enabled);
+    }
+
+    [Fact]
+    public void Job27_HPBarFollowsMyTanksHP()
+    {
+        RobotTank robot = Room();
+        Scene.me.Damage(100, robot);
+        Assert.Equal(800f / 900, Scene.ui.transform.Find("HPView/Panel").GetComponent<UISprite>().fillAmount, 3);
+    }
+
+    [Fact]
+    public void Job28_HUDTextsShowTheDamageAndMyDamageScore()
+    {
+        RobotTank robot = Room();
+        Scene.Lob("Shell", robot);
+        Until(() => robot.hpController.hp < robot.hpController.maxHP, 4);
+        List<string> texts = new List<UIHUDText>(Object.FindObjectsOfType<UIHUDText>()).ConvertAll(text => text.GetComponentInChildren<UILabel>().text);
+        Assert.Contains("-100", texts);
+        Assert.Contains("Good shot +100", texts);
+    }
+
+    [Fact]
+    public void Job29_NotificationLinesLastFourSeconds()
+    {
+        RobotTank robot = Room();
+        robot.Damage(10000, Scene.me);
+        Host.Run(3.9f);
+        Assert.Equal(robot.stateController.name + " is destroyed", Object.FindObjectsOfType<UIInGameNotificationSlot>()[0].GetComponentInChildren<UILabel>().text);
+        Host.Run(0.2f);
+        Assert.Empty(Object.FindObjectsOfType<UIInGameNotificationSlot>());
+    }
+
+    [Fact]
+    public void Job30_JoystickMovesMyTankAndHidesAtGameEnd()
+    {
+        Room();
+        Scene.joystick.OnRightPressed();
+        Host.Run(1f);
+        Assert.Equal(-5f, Scene.me.GetPosition().x, 1);
+        Scene.joystick.OnLeftPressed();
+        Assert.Equal(0, UIJoystick.GetAxis());
+        Scene.joystick.OnLeftReleased();
+        Scene.joystick.OnRightReleased();
+        Scene.game.GetComponent<OnlineGameController>().CompleteGame(Team.Red);
+        Assert.False(Scene.joystick.transform.GetChild(0).gameObject.activeSelf);
+        Scene.ui.GetComponentInChildren<UIEnding>().OnReadyClick();
+        Assert.True(Scene.joystick.transform.GetChild(0).gameObject.activeSelf);
+    }
+
+    [Fact]
+    public void Job31_ZoomCameraFramesTheTanksHoldsWhilePoweringAndLocksAtTheEnd()
+    {
+        RobotTank robot = Room();
+        Host.Run(6f);
+        Assert.Equal(0f, Camera.main.transform.position.x, 0);
+        Scene.fireButton.SendMessage("OnPress", true);
+        Vector3 held = Camera.main.transform.position;
+        robot.TeleportTo(new Vector2(30, 0.3f));
+        Host.Run(1f);
+        Assert.Equal(held, Camera.main.transform.position);
+        Scene.game.GetComponent<OnlineGameController>().CompleteGame(Team.Red);
+        Host.Run(8f);
+        Assert.True(Vector3.Distance(new Vector3(0, 9, -45), Camera.main.transform.position) < 0.1f);
+    }
+
+    [Fact]
+    public void Job32_DataRowsAreReadAndABadRowIsSkipped()
+    {
+        List<CharacterData> rows = null;
+        string log = Log(() => rows = DataReader.Read<CharacterData>("Characters"));
+        Assert.Equal(new[] { 1, 2, 3, 4 }, rows.ConvertAll(row => row.id));
+        Assert.Contains("Warning: Characters: row 6 skipped: x,2,Broken", log);
+        Assert.Equal(8, ClothingDatabase.rows.Count);
+    }
+}
