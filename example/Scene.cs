@@ -37,7 +37,7 @@ public static class Scene
         GameObject water = Root("Water", 4, "Water");
         water.transform.position = new Vector3(0, -25);
         Add<BoxCollider2D>(water, "size", new Vector2(400, 10), "isTrigger", true);
-        GameObject tornado = Child("Tornado", Root("Weather"), 4, "Water");
+        GameObject tornado = Child("Tornado", Root("Weather", 4));
         tornado.transform.parent.position = new Vector3(0, 10);
         Add<BoxCollider2D>(tornado, "size", new Vector2(3, 20), "isTrigger", true);
         Add<Tornado>(tornado);
@@ -98,10 +98,10 @@ public static class Scene
 
         ui = Root("UI", 5);
         Add<Camera>(ui, "orthographic", true);
-        fireButton = Child("Fire", ui, 5);
+        fireButton = Child("Fire", ui);
         Add<BoxCollider>(fireButton);
         Add<PowerController>(fireButton);
-        tester = Child("Tester", ui, 5);
+        tester = Child("Tester", ui);
         Add<BoxCollider>(tester);
         Add<UITester>(tester);
         Func<string, GameObject> hudText = name =>
@@ -114,45 +114,45 @@ public static class Scene
         GameObject particles = Host.Prefab("KillParticles");
         Add<ParticleSystem>(particles);
         Add<SelfDespawner>(particles, "seconds", 1f);
-        Add<UIHUDTexts>(Child("HUD", ui, 5), "_damageTextTF", hudText("DamageText").transform, "_healTextTF", hudText("HealText").transform,
+        Add<UIHUDTexts>(Child("HUD", ui), "_damageTextTF", hudText("DamageText").transform, "_healTextTF", hudText("HealText").transform,
             "_goodShootTextTF", hudText("GoodShotText").transform, "_shotBonusTF", hudText("ShotBonusText").transform,
             "_negativeTF", hudText("NegativeText").transform, "_killStreakTF", particles.transform, "_emoteTF", hudText("EmoteText").transform);
-        GameObject energyBar = Child("EnergyBar", ui, 5);
+        GameObject energyBar = Child("EnergyBar", ui);
         Add<Animation>(energyBar);
-        Add<UIEnergyBar>(energyBar, "_energyBarSprite", Add<UISprite>(Child("Bar", energyBar, 5)), "_energyLabel", Add<UILabel>(Child("Energy", energyBar, 5)));
-        GameObject joystickGO = Child("Joystick", ui, 5);
-        Child("Left", joystickGO, 5);
-        Child("Right", joystickGO, 5);
+        Add<UIEnergyBar>(energyBar, "_energyBarSprite", Add<UISprite>(Child("Bar", energyBar)), "_energyLabel", Add<UILabel>(Child("Energy", energyBar)));
+        GameObject joystickGO = Child("Joystick", ui);
+        Child("Left", joystickGO);
+        Child("Right", joystickGO);
         joystick = Add<UIJoystick>(joystickGO);
-        GameObject hpView = Child("HPView", ui, 5);
-        GameObject hpPanel = Child("Panel", hpView, 5);
+        GameObject hpView = Child("HPView", ui);
+        GameObject hpPanel = Child("Panel", hpView);
         Add<UIHPView>(hpView, "myPanel", hpPanel, "hpBar", Add<UISprite>(hpPanel));
-        GameObject powerBar = Child("PowerBar", ui, 5);
-        Child("Bar", powerBar, 5);
+        GameObject powerBar = Child("PowerBar", ui);
+        Child("Bar", powerBar);
         Add<UIPowerBar>(powerBar);
-        GameObject scoreboard = Child("Scoreboard", ui, 5);
+        GameObject scoreboard = Child("Scoreboard", ui);
         Add<UIScoreboard>(scoreboard, "_redScoreLabel", Label("Red", scoreboard, new Vector3(-3, 4)), "_blueScoreLabel", Label("Blue", scoreboard, new Vector3(3, 4)));
         GameObject notificationSlot = Host.Prefab("NotificationSlot");
         Add<UIInGameNotificationSlot>(notificationSlot, "_textLabel", Add<UILabel>(Child("Label", notificationSlot)));
-        Add<UIInGameNotification>(Child("Notification", ui, 5), "_slotPrefab", notificationSlot);
-        GameObject floatText = Child("FloatText", ui, 5);
-        Add<UIFloatText>(floatText, "_label", Label("Label", floatText, Vector3.zero));
+        Add<UIInGameNotification>(Child("Notification", ui), "_slotPrefab", notificationSlot);
+        GameObject floatText = Child("FloatText", ui);
+        Add<UIFloatText>(floatText, "_label", Label("Label", floatText));
         GameObject achievementSlot = Host.Prefab("AchievementSlot");
         Add<UIAchievementSlot>(achievementSlot, "_label", Add<UILabel>(achievementSlot));
-        GameObject achievements = Child("Achievements", ui, 5);
-        Add<UIAchievements>(achievements, "_slotPrefab", achievementSlot, "_gridTF", Child("Grid", achievements, 5).transform);
-        GameObject ending = Child("Ending", ui, 5);
+        GameObject achievements = Child("Achievements", ui);
+        Add<UIAchievements>(achievements, "_slotPrefab", achievementSlot, "_gridTF", Child("Grid", achievements).transform);
+        GameObject ending = Child("Ending", ui);
         List<UIEndingSlot> slots = new List<UIEndingSlot>();
         for (int i = 0; i < 3; i++)
         {
-            GameObject slot = Child("Slot" + i, ending, 5);
-            slots.Add(Add<UIEndingSlot>(slot, "_nameLabel", Label("Name", slot, Vector3.zero), "_scoreLabel", Label("Score", slot, Vector3.zero),
-                "_ratingLabel", Label("Rating", slot, Vector3.zero), "_ratingChangeLabel", Label("RatingChange", slot, Vector3.zero),
-                "_iconHolderGO", Child("Icon", slot, 5), "_trophyGO", Child("Trophy", slot, 5)));
+            GameObject slot = Child("Slot" + i, ending);
+            slots.Add(Add<UIEndingSlot>(slot, "_nameLabel", Label("Name", slot), "_scoreLabel", Label("Score", slot),
+                "_ratingLabel", Label("Rating", slot), "_ratingChangeLabel", Label("RatingChange", slot),
+                "_iconHolderGO", Child("Icon", slot), "_trophyGO", Child("Trophy", slot)));
         }
         Add<UIEnding>(ending, "_slots", slots.ToArray());
-        GameObject panel = Child("TutorialPanel", ui, 5);
-        _panel = Add<TutorialPanel>(panel, "_handAnimation", Add<Animation>(Child("Hand", panel, 5)));
+        GameObject panel = Child("TutorialPanel", ui);
+        _panel = Add<TutorialPanel>(panel, "_handAnimation", Add<Animation>(Child("Hand", panel)));
 
         tutorials = new[] { Tutorial(1), Tutorial(2), Tutorial(3) };
         Step<TutorialOnClick>(tutorials[0], "UI/Fire", "animationClip", new AnimationClip { name = "HandTap" });
@@ -248,9 +248,9 @@ public static class Scene
         return step;
     }
 
-    static UILabel Label(string name, GameObject parent, Vector3 localPosition)
+    static UILabel Label(string name, GameObject parent, Vector3 localPosition = default)
     {
-        GameObject go = Child(name, parent, 5);
+        GameObject go = Child(name, parent);
         go.transform.localPosition = localPosition;
         return Add<UILabel>(go);
     }
@@ -265,12 +265,12 @@ public static class Scene
         return go;
     }
 
-    static GameObject Child(string name, GameObject parent, int layer = 0, string tag = "Untagged")
+    // A child object, on its parent's layer.
+    static GameObject Child(string name, GameObject parent)
     {
         GameObject go = new GameObject(name);
         go.transform.SetParent(parent.transform, false);
-        go.layer = layer;
-        go.tag = tag;
+        go.layer = parent.layer;
         return go;
     }
 
@@ -282,6 +282,31 @@ public static class Scene
             Set(component, (string)fields[i], fields[i + 1]);
         }
         return component;
+    }
+
+    public static void Until(Func<bool> done, float seconds)
+    {
+        for (int i = 0; i < seconds * 50 && !done(); i++)
+        {
+            Host.Frame();
+        }
+    }
+
+    // A mouse drag, as the player's finger makes it.
+    public static void Drag(Vector3 from, Vector3 to)
+    {
+        Input.mousePosition = from;
+        Input.mouseDown = true;
+        Host.Frame();
+        Input.mousePosition = to;
+        Input.mouseUp = true;
+        Host.Frame();
+    }
+
+    // The text of the label at a path under the UI root.
+    public static string Text(string path)
+    {
+        return ui.transform.Find(path).GetComponent<UILabel>().text;
     }
 
     /// <summary>

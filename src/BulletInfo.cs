@@ -7,11 +7,8 @@ using UnityEngine;
 [Serializable]
 public class BulletInfo
 {
-    public Vector3 startPos;
     public float startVelocityX;
     public float endVelocityX;
-    public float powerRatio;
-    public float angle;
     public bool isThroughTornado;
     public bool isThroughTunnel;
 
@@ -22,10 +19,7 @@ public class BulletInfo
 
     public void SetStart(Vector3 pos, float velocityX, float powerRatio, float angle)
     {
-        startPos = pos;
         startVelocityX = velocityX;
-        this.powerRatio = powerRatio;
-        this.angle = angle;
         isThroughTornado = false;
         isThroughTunnel = false;
     }

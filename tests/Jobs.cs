@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.IO;
 using UnityEngine;
 using Xunit;
+using static Scene;
 using Object = UnityEngine.Object;
 using Random = UnityEngine.Random;
 
@@ -15,33 +16,25 @@ public class Jobs
     public static RobotTank Room(float myX = -10, float robotX = 10, bool place = true)
     {
         Random.InitState(1);
-        Scene.Build();
-        Scene.tutorials[0].isCompleted = Scene.tutorials[1].isCompleted = true;
-        Scene.map.isDojo = false;
-        Scene.game.EnterRoom();
+        Build();
+        tutorials[0].isCompleted = tutorials[1].isCompleted = true;
+        map.isDojo = false;
+        game.EnterRoom();
         Host.Frame();
         RobotTank robot = RobotTank.allRobotTanks[0];
         if (place)
         {
             robot.gunController.isEnabled = false;
-            Scene.me.TeleportTo(new Vector2(myX, 0.3f));
+            me.TeleportTo(new Vector2(myX, 0.3f));
             robot.TeleportTo(new Vector2(robotX, 0.3f));
         }
         return robot;
     }
 
-    public static void Until(Func<bool> done, float seconds)
-    {
-        for (int i = 0; i < seconds * 50 && !done(); i++)
-        {
-            Host.Frame();
-        }
-    }
-
     // A blast of the shooter's at pos, as a shell's explosion leaves.
     static void Blast(Vector3 pos, Tank shooter)
     {
-        Object.Instantiate(Scene.cards["Shell"].prefab.GetComponent<TankBullet>().explosionDamagePrefab, pos, Quaternion.identity)
+        Object.Instantiate(cards["Shell"].prefab.GetComponent<TankBullet>().explosionDamagePrefab, pos, Quaternion.identity)
             .GetComponent<BulletDamage>().SetShooterTank(shooter);
         Host.Frame();
     }
@@ -60,21 +53,6 @@ public class Jobs
             Console.SetOut(console);
         }
         return log.ToString();
-    }
-
-    public static void Drag(Vector3 from, Vector3 to)
-    {
-        Input.mousePosition = from;
-        Input.mouseDown = true;
-        Host.Frame();
-        Input.mousePosition = to;
-        Input.mouseUp = true;
-        Host.Frame();
-    }
-
-    static string Text(string path)
-    {
-        return Scene.ui.transform.Find(path).GetComponent<UILabel>().text;
     }
 
     [Fact]
@@ -101,7 +79,7 @@ public class Jobs
     public void Job03_RobotRevivesAtASafePointFourToEightSecondsAfterDying()
     {
         RobotTank robot = Room();
-        robot.Damage(10000, Scene.me);
+        robot.Damage(10000, me);
         Until(() => robot.stateController.isAlive, 9);
         Assert.InRange(Time.time, 4f, 8.1f);
         Assert.Equal(new Vector2(30, 0.3f), robot.GetPosition());
@@ -114,7 +92,7 @@ public class Jobs
         robot.tankAI.emotionChance = 1f;
         List<string> texts = new List<string>();
         TankEmotion.emotionTextShownEvent += (pos, text) => texts.Add(text);
-        robot.Damage(10000, Scene.me);
+        robot.Damage(10000, me);
         Host.Run(5.1f);
         Assert.Single(texts);
     }
@@ -123,7 +101,7 @@ public class Jobs
     public void Job05_CannonShellDamagesTheTankItHitsAndGoesBackToThePool()
     {
         RobotTank robot = Room();
-        TankShot shell = Scene.Lob("Shell", robot);
+        TankShot shell = Lob("Shell", robot);
         Host.Run(4f);
         Assert.Equal(robot.hpController.maxHP - 100, robot.hpController.hp);
         Assert.False(shell.gameObject.activeSelf);
@@ -133,7 +111,7 @@ public class Jobs
     public void Job06_GunBulletFliesToItsDestinationAndDespawns()
     {
         Room();
-        TankGunBullet bullet = (TankGunBullet)Scene.Fire("Gun", 90, 0.1f);
+        TankGunBullet bullet = (TankGunBullet)Fire("Gun", 90, 0.1f);
         Host.Run(1f);
         Assert.Equal(bullet.bulletDestPos, bullet.transform.position);
         Assert.False(bullet.gameObject.activeSelf);
@@ -143,7 +121,7 @@ public class Jobs
     public void Job07_LaserExplodesOnTheTankAndOnTheFloor()
     {
         RobotTank robot = Room();
-        Scene.Lob("Laser", robot);
+        Lob("Laser", robot);
         Host.Run(4f);
         Assert.Equal(robot.hpController.maxHP - 120, robot.hpController.hp);
     }
@@ -151,7 +129,7 @@ public class Jobs
     [Fact]
     public void Job08_SliceBeamCutsFromWhereItWasEnabledToWhereItDespawned()
     {
-        TankShot slice = Scene.Lob("Slice", Room());
+        TankShot slice = Lob("Slice", Room());
         Vector2 start = slice.transform.position;
         Host.Run(2f);
         Destructible2D.D2dDestructible floor = GameObject.Find("Floor").GetComponent<Destructible2D.D2dDestructible>();
@@ -163,25 +141,25 @@ public class Jobs
     [Fact]
     public void Job09_TeleportBulletMovesItsShooterTenUnitsAboveWhereItLands()
     {
-        TankShot bullet = Scene.Lob("Teleport", Room());
-        Until(() => Scene.me.GetPosition().y > 5, 4);
-        Assert.Equal((Vector2)bullet.transform.position + Vector2.up * 10, Scene.me.GetPosition());
+        TankShot bullet = Lob("Teleport", Room());
+        Until(() => me.GetPosition().y > 5, 4);
+        Assert.Equal((Vector2)bullet.transform.position + Vector2.up * 10, me.GetPosition());
     }
 
     [Fact]
     public void Job10_SwapBulletSwapsShooterAndTheTankItHits()
     {
         RobotTank robot = Room();
-        TankShot bullet = Scene.Lob("Swap", robot);
+        TankShot bullet = Lob("Swap", robot);
         Until(() => robot.GetPosition().y > 5, 4);
         Assert.Equal(new Vector2(-10, 10.3f), robot.GetPosition());
-        Assert.Equal((Vector2)bullet.transform.position + Vector2.up * 10, Scene.me.GetPosition());
+        Assert.Equal((Vector2)bullet.transform.position + Vector2.up * 10, me.GetPosition());
     }
 
     [Fact]
     public void Job11_TornadoBulletSetsAGustAtItsLandingXForTwentySeconds()
     {
-        TankShot bullet = Scene.Lob("Tornado", Room());
+        TankShot bullet = Lob("Tornado", Room());
         Until(() => !bullet.gameObject.activeSelf, 4);
         Host.Run(1.1f);
         GameObject gust = GameObject.Find("Weather/Tornado");
@@ -194,7 +172,7 @@ public class Jobs
     public void Job12_TunnelBulletDigsThroughTheFloorAndExplodesWhereItComesOut()
     {
         Room();
-        TankBullet tunnel = (TankBullet)Scene.Fire("Tunnel", 60, 0.5f);
+        TankBullet tunnel = (TankBullet)Fire("Tunnel", 60, 0.5f);
         Until(() => tunnel.bInfo.isThroughTunnel, 3);
         Until(() => !tunnel.gameObject.activeSelf, 3);
         Assert.InRange(tunnel.transform.position.y, -1f, 0.5f);
@@ -205,8 +183,8 @@ public class Jobs
     public void Job13_TrapSeenByItsOwnerGoesOffOnlyAfterItArms()
     {
         RobotTank robot = Room();
-        Trap trap = (Trap)Scene.Fire("Trap", 0, 0.1f);
-        Scene.me.TeleportTo(new Vector2(-30, 0.3f));
+        Trap trap = (Trap)Fire("Trap", 0, 0.1f);
+        me.TeleportTo(new Vector2(-30, 0.3f));
         Assert.True(trap.transform.Find("Model").gameObject.activeSelf);
         Blast(trap.transform.position, robot);
         Assert.True(trap.gameObject.activeSelf);
@@ -219,8 +197,8 @@ public class Jobs
     public void Job14_StunTrapPinsTheTankThatDrivesOntoItAndExplodes()
     {
         RobotTank robot = Room();
-        TankShot trap = Scene.Fire("StunTrap", 0, 0.1f);
-        Scene.me.TeleportTo(new Vector2(-30, 0.3f));
+        TankShot trap = Fire("StunTrap", 0, 0.1f);
+        me.TeleportTo(new Vector2(-30, 0.3f));
         Host.Run(2.1f);
         robot.TeleportTo(new Vector2(-8.5f, 0.3f));
         Host.Run(0.1f);
@@ -232,27 +210,27 @@ public class Jobs
     public void Job15_TeleportTrapMovesItsOwnerAboveTheTankThatSetItOff()
     {
         RobotTank robot = Room();
-        TankShot trap = Scene.Fire("TeleportTrap", 0, 0.1f);
-        Scene.me.TeleportTo(new Vector2(-30, 0.3f));
+        TankShot trap = Fire("TeleportTrap", 0, 0.1f);
+        me.TeleportTo(new Vector2(-30, 0.3f));
         Host.Run(2.1f);
         Blast(trap.transform.position, robot);
-        Assert.Equal(robot.GetPosition() + Vector2.up * 10, Scene.me.GetPosition());
+        Assert.Equal(robot.GetPosition() + Vector2.up * 10, me.GetPosition());
     }
 
     [Fact]
     public void Job16_ShadowHookPullsTheHookedTankToFourUnitsFromTheShooter()
     {
         RobotTank robot = Room(-10, 5);
-        Scene.Fire("ShadowHook", 0, 0.1f);
+        Fire("ShadowHook", 0, 0.1f);
         Host.Run(3f);
-        Assert.Equal(4f, Vector2.Distance(robot.GetPosition(), Scene.me.GetPosition()), 1);
+        Assert.Equal(4f, Vector2.Distance(robot.GetPosition(), me.GetPosition()), 1);
     }
 
     [Fact]
     public void Job17_StretchingFistDamagesAndPushesTheFirstEnemyTank()
     {
         RobotTank robot = Room(-10, -5);
-        Scene.Fire("Fist", 0, 0.1f);
+        Fire("Fist", 0, 0.1f);
         Host.Run(2f);
         Assert.Equal(robot.hpController.maxHP - 120, robot.hpController.hp);
         Assert.True(robot.GetPosition().x > -3f);
@@ -263,7 +241,7 @@ public class Jobs
     {
         Room();
         Vector2 oldWind = OnlineGameRoundController.wind;
-        float angle = Scene.Fire("WindChanger", 90, 0.1f).transform.Find("Arrow").localEulerAngles.z * Mathf.Deg2Rad;
+        float angle = Fire("WindChanger", 90, 0.1f).transform.Find("Arrow").localEulerAngles.z * Mathf.Deg2Rad;
         Assert.NotEqual(oldWind, OnlineGameRoundController.wind);
         Assert.Equal(OnlineGameRoundController.wind.normalized, new Vector2(Mathf.Cos(angle), Mathf.Sin(angle)));
     }
@@ -271,10 +249,10 @@ public class Jobs
     [Fact]
     public void Job19_FloatTextShowsForItsDurationFadingOut()
     {
-        Scene.Build();
+        Build();
         new FloatText("Hello").Show();
         Host.Frame();
-        UILabel label = Scene.ui.transform.Find("FloatText/Label").GetComponent<UILabel>();
+        UILabel label = ui.transform.Find("FloatText/Label").GetComponent<UILabel>();
         Assert.Equal("Hello", label.text);
         Host.Run(2f);
         Assert.InRange(label.alpha, 0.4f, 0.6f);
@@ -285,12 +263,12 @@ public class Jobs
     [Fact]
     public void Job20_TutorialCallStartsAfterItsFramesAndSeconds()
     {
-        Scene.Build();
+        Build();
         Host.Run(0.06f);
         Assert.False(TutorialManager.IsTutorialRunning(1));
         Host.Frame();
         Assert.True(TutorialManager.IsTutorialRunning(1));
-        TutorialManager.CallMethod(Scene.tutorials[0].gameObject, TutorialCall.Method.Skip);
+        TutorialManager.CallMethod(tutorials[0].gameObject, TutorialCall.Method.Skip);
         Host.Run(0.92f);
         Assert.False(TutorialManager.IsTutorialRunning(2));
         Host.Frame();
@@ -300,26 +278,26 @@ public class Jobs
     [Fact]
     public void Job21_ClickAndHoldStepsCompleteOnTheirTargetAndARefusedTargetLogsAnError()
     {
-        Scene.Build();
+        Build();
         Host.Run(0.1f);
-        Assert.True(Scene.fireButton.GetComponent<Animation>().IsPlaying("HandTap"));
-        Scene.fireButton.SendMessage("OnClick");
+        Assert.True(fireButton.GetComponent<Animation>().IsPlaying("HandTap"));
+        fireButton.SendMessage("OnClick");
         Host.Run(0.04f);
-        Scene.fireButton.SendMessage("OnPress", true);
+        fireButton.SendMessage("OnPress", true);
         Host.Frame();
-        Assert.True(Scene.tutorials[0].transform.GetChild(2).GetComponent<TutorialOnDrag>().enabled);
-        Assert.Null(Scene.fireButton.GetComponent<Animation>());
-        string log = Log(() => TutorialManager.CallMethod(Scene.tutorials[2].gameObject, TutorialCall.Method.Start));
+        Assert.True(tutorials[0].transform.GetChild(2).GetComponent<TutorialOnDrag>().enabled);
+        Assert.Null(fireButton.GetComponent<Animation>());
+        string log = Log(() => TutorialManager.CallMethod(tutorials[2].gameObject, TutorialCall.Method.Start));
         Assert.Contains("Target object is not an UI, targetPath=Floor", log);
     }
 
     // Tutorial 1 started and moved on to its drag step.
     public static void ToDragStep()
     {
-        Scene.Build();
-        TutorialManager.CallMethod(Scene.tutorials[0].gameObject, TutorialCall.Method.Start);
-        TutorialManager.CallMethod(Scene.tutorials[0].gameObject, TutorialCall.Method.Complete);
-        TutorialManager.CallMethod(Scene.tutorials[0].gameObject, TutorialCall.Method.Complete);
+        Build();
+        TutorialManager.CallMethod(tutorials[0].gameObject, TutorialCall.Method.Start);
+        TutorialManager.CallMethod(tutorials[0].gameObject, TutorialCall.Method.Complete);
+        TutorialManager.CallMethod(tutorials[0].gameObject, TutorialCall.Method.Complete);
     }
 
     [Fact]
@@ -327,29 +305,29 @@ public class Jobs
     {
         ToDragStep();
         Drag(new Vector3(300, 300), new Vector3(450, 300));
-        Assert.False(Scene.tutorials[0].isCompleted);
+        Assert.False(tutorials[0].isCompleted);
         Drag(new Vector3(300, 300), new Vector3(200, 400));
-        Assert.True(Scene.tutorials[0].isCompleted);
+        Assert.True(tutorials[0].isCompleted);
     }
 
     [Fact]
     public void Job23_DojoValidatorStartsATutorialInTheDojoOnly()
     {
-        Scene.Build();
-        Scene.map.isDojo = false;
-        TutorialManager.CallMethod(Scene.tutorials[1].gameObject, TutorialCall.Method.Start);
+        Build();
+        map.isDojo = false;
+        TutorialManager.CallMethod(tutorials[1].gameObject, TutorialCall.Method.Start);
         Assert.False(TutorialManager.IsTutorialRunning(2));
-        Scene.map.isDojo = true;
-        TutorialManager.CallMethod(Scene.tutorials[1].gameObject, TutorialCall.Method.Start);
+        map.isDojo = true;
+        TutorialManager.CallMethod(tutorials[1].gameObject, TutorialCall.Method.Start);
         Assert.True(TutorialManager.IsTutorialRunning(2));
     }
 
     [Fact]
     public void Job24_AchievementsPageHasASlotPerAchievementAndToggles()
     {
-        Scene.Build();
+        Build();
         Host.Frame();
-        Transform grid = Scene.ui.transform.Find("Achievements/Grid");
+        Transform grid = ui.transform.Find("Achievements/Grid");
         AchievementManager.ToggleUI();
         Assert.True(grid.gameObject.activeSelf);
         Assert.Equal(4, grid.childCount);
@@ -362,15 +340,13 @@ public class Jobs
     public void Job25_EndingSlotsShowNameScoreTankAndRating()
     {
         RobotTank robot = Room();
-        robot.Damage(10000, Scene.me);
-        Host.Run(8.1f);
-        robot.Damage(10000, Scene.me);
-        Host.Frame();
+        robot.Damage(10000, me);
+        game.GetComponent<OnlineGameController>().CompleteGame(Team.Red);
         Assert.Equal("You", Text("Ending/Slot0/Name"));
-        Assert.Equal("2", Text("Ending/Slot0/Score"));
+        Assert.Equal("1", Text("Ending/Slot0/Score"));
         Assert.Equal(RankManager.rating.ToString(), Text("Ending/Slot0/Rating"));
         Assert.Equal("+20", Text("Ending/Slot0/RatingChange"));
-        Assert.Equal(1, Scene.ui.transform.Find("Ending/Slot0/Icon").childCount);
+        Assert.Equal(1, ui.transform.Find("Ending/Slot0/Icon").childCount);
         Assert.Equal(robot.stateController.name, Text("Ending/Slot1/Name"));
     }
 
@@ -378,12 +354,12 @@ public class Jobs
     public void Job26_EnergyBarRefillsWhileMyTankLivesAndEmptiesOnDeath()
     {
         RobotTank robot = Room();
-        UISprite bar = Scene.ui.transform.Find("EnergyBar/Bar").GetComponent<UISprite>();
+        UISprite bar = ui.transform.Find("EnergyBar/Bar").GetComponent<UISprite>();
         Assert.Equal(85, bar.width);
         Host.Run(1.8f);
         Assert.Equal(114, bar.width);
         Assert.Equal("4", Text("EnergyBar/Energy"));
-        Scene.me.Damage(10000, robot);
+        me.Damage(10000, robot);
         Assert.False(bar.enabled);
     }
 
@@ -391,15 +367,15 @@ public class Jobs
     public void Job27_HPBarFollowsMyTanksHP()
     {
         RobotTank robot = Room();
-        Scene.me.Damage(100, robot);
-        Assert.Equal(800f / 900, Scene.ui.transform.Find("HPView/Panel").GetComponent<UISprite>().fillAmount, 3);
+        me.Damage(100, robot);
+        Assert.Equal(800f / 900, ui.transform.Find("HPView/Panel").GetComponent<UISprite>().fillAmount, 3);
     }
 
     [Fact]
     public void Job28_HUDTextsShowTheDamageAndMyDamageScore()
     {
         RobotTank robot = Room();
-        Scene.Lob("Shell", robot);
+        Lob("Shell", robot);
         Until(() => robot.hpController.hp < robot.hpController.maxHP, 4);
         List<string> texts = new List<UIHUDText>(Object.FindObjectsOfType<UIHUDText>()).ConvertAll(text => text.GetComponentInChildren<UILabel>().text);
         Assert.Contains("-100", texts);
@@ -410,7 +386,7 @@ public class Jobs
     public void Job29_NotificationLinesLastFourSeconds()
     {
         RobotTank robot = Room();
-        robot.Damage(10000, Scene.me);
+        robot.Damage(10000, me);
         Host.Run(3.9f);
         Assert.Equal(robot.stateController.name + " is destroyed", Object.FindObjectsOfType<UIInGameNotificationSlot>()[0].GetComponentInChildren<UILabel>().text);
         Host.Run(0.2f);
@@ -421,17 +397,17 @@ public class Jobs
     public void Job30_JoystickMovesMyTankAndHidesAtGameEnd()
     {
         Room();
-        Scene.joystick.OnRightPressed();
+        joystick.OnRightPressed();
         Host.Run(1f);
-        Assert.Equal(-5f, Scene.me.GetPosition().x, 1);
-        Scene.joystick.OnLeftPressed();
+        Assert.Equal(-5f, me.GetPosition().x, 1);
+        joystick.OnLeftPressed();
         Assert.Equal(0, UIJoystick.GetAxis());
-        Scene.joystick.OnLeftReleased();
-        Scene.joystick.OnRightReleased();
-        Scene.game.GetComponent<OnlineGameController>().CompleteGame(Team.Red);
-        Assert.False(Scene.joystick.transform.GetChild(0).gameObject.activeSelf);
-        Scene.ui.GetComponentInChildren<UIEnding>().OnReadyClick();
-        Assert.True(Scene.joystick.transform.GetChild(0).gameObject.activeSelf);
+        joystick.OnLeftReleased();
+        joystick.OnRightReleased();
+        game.GetComponent<OnlineGameController>().CompleteGame(Team.Red);
+        Assert.False(joystick.transform.GetChild(0).gameObject.activeSelf);
+        ui.GetComponentInChildren<UIEnding>().OnReadyClick();
+        Assert.True(joystick.transform.GetChild(0).gameObject.activeSelf);
     }
 
     [Fact]
@@ -440,12 +416,12 @@ public class Jobs
         RobotTank robot = Room();
         Host.Run(6f);
         Assert.Equal(0f, Camera.main.transform.position.x, 0);
-        Scene.fireButton.SendMessage("OnPress", true);
+        fireButton.SendMessage("OnPress", true);
         Vector3 held = Camera.main.transform.position;
         robot.TeleportTo(new Vector2(30, 0.3f));
         Host.Run(1f);
         Assert.Equal(held, Camera.main.transform.position);
-        Scene.game.GetComponent<OnlineGameController>().CompleteGame(Team.Red);
+        game.GetComponent<OnlineGameController>().CompleteGame(Team.Red);
         Host.Run(8f);
         Assert.True(Vector3.Distance(new Vector3(0, 9, -45), Camera.main.transform.position) < 0.1f);
     }

@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using System.Reflection;
 using UnityEngine;
 using Xunit;
+using static Scene;
 
 // The rules, branches and error paths the jobs rest on.
 public class Rules
@@ -11,17 +12,17 @@ public class Rules
     {
         ZoomCameraController controller = new ZoomCameraController { marginX = Vector2.zero, marginY = Vector2.zero, includedPosY = 0 };
         Assert.Equal(controller.lockCameraPos[0], controller.GetPosition());
-        Scene.Build();
-        controller.objectsShown.Add(Scene.me.transform);
-        controller.objectsShown.Add(Scene.fireButton.transform);
-        Scene.me.transform.position = new Vector3(-4, -12);
-        Scene.fireButton.transform.position = new Vector3(4, 8);
+        Build();
+        controller.objectsShown.Add(me.transform);
+        controller.objectsShown.Add(fireButton.transform);
+        me.transform.position = new Vector3(-4, -12);
+        fireButton.transform.position = new Vector3(4, 8);
         Assert.Equal(0f, controller.GetPosition().y, 3);
         controller.isCameraLocked = true;
         Assert.Equal(controller.lockCameraPos[0], controller.GetPosition());
         controller.isCameraLocked = false;
-        Scene.me.transform.position = new Vector3(-100, 0);
-        Scene.fireButton.transform.position = new Vector3(0, -20);
+        me.transform.position = new Vector3(-100, 0);
+        fireButton.transform.position = new Vector3(0, -20);
         Assert.Equal(controller.lockCameraPos[0], controller.GetPosition());
     }
 
@@ -64,12 +65,12 @@ public class Rules
         RobotTank robot = Jobs.Room();
         List<string> texts = new List<string>();
         TankEmotion.emotionTextShownEvent += (pos, text) => texts.Add(text);
-        robot.Damage(10, Scene.me);
+        robot.Damage(10, me);
         Assert.Empty(texts);
-        Scene.tutorials[0].isCompleted = false;
-        Scene.map.isDojo = true;
-        TutorialManager.CallMethod(Scene.tutorials[0].gameObject, TutorialCall.Method.Start);
-        robot.Damage(10, Scene.me);
+        tutorials[0].isCompleted = false;
+        map.isDojo = true;
+        TutorialManager.CallMethod(tutorials[0].gameObject, TutorialCall.Method.Start);
+        robot.Damage(10, me);
         Assert.Contains(texts[0], new[] { "Ow!", "Hey!", "Stop it!" });
     }
 
@@ -77,7 +78,7 @@ public class Rules
     public void GunBulletWithoutARigidbodyDamagesTheTankItHits()
     {
         RobotTank robot = Jobs.Room(-10, 0);
-        Scene.Fire("Gun", 0, 0.1f);
+        Fire("Gun", 0, 0.1f);
         Host.Run(1f);
         Assert.Equal(robot.hpController.maxHP - 40, robot.hpController.hp);
     }
@@ -86,18 +87,18 @@ public class Rules
     public void DragStepRefusesShortOrOffAngleDrags()
     {
         Jobs.ToDragStep();
-        Jobs.Drag(new Vector3(300, 300), new Vector3(230, 370));
-        Jobs.Drag(new Vector3(300, 300), new Vector3(303.5f, 500));
-        Assert.False(Scene.tutorials[0].isCompleted);
-        Jobs.Drag(new Vector3(300, 300), new Vector3(200, 200));
-        Assert.True(Scene.tutorials[0].isCompleted);
+        Drag(new Vector3(300, 300), new Vector3(230, 370));
+        Drag(new Vector3(300, 300), new Vector3(303.5f, 500));
+        Assert.False(tutorials[0].isCompleted);
+        Drag(new Vector3(300, 300), new Vector3(200, 200));
+        Assert.True(tutorials[0].isCompleted);
     }
 
     [Fact]
     public void TutorialStepWithoutTargetOrColliderFailsInit()
     {
-        Scene.Build();
-        TutorialOnClick step = Scene.tutorials[1].GetComponentInChildren<TutorialOnClick>();
+        Build();
+        TutorialOnClick step = tutorials[1].GetComponentInChildren<TutorialOnClick>();
         step.targetPath = "UI/Nothing";
         Assert.Contains("Target object is missing", Jobs.Log(() => Assert.False(step.Init())));
         step.targetPath = "UI/HUD";
@@ -107,8 +108,8 @@ public class Rules
     [Fact]
     public void EndingSlotSignsAndColoursTheRatingChange()
     {
-        Scene.Build();
-        UIEndingSlot slot = Scene.ui.GetComponentInChildren<UIEndingSlot>();
+        Build();
+        UIEndingSlot slot = ui.GetComponentInChildren<UIEndingSlot>();
         UILabel change = slot.transform.Find("RatingChange").GetComponent<UILabel>();
         slot.UpdateRatingLabel(1000, 0);
         Assert.Equal("+0", change.text);
@@ -131,8 +132,8 @@ public class Rules
     [Fact]
     public void NotificationPushedPastTheLastSlotGoesAtOnce()
     {
-        Scene.Build();
-        UIInGameNotification notification = Scene.ui.GetComponentInChildren<UIInGameNotification>();
+        Build();
+        UIInGameNotification notification = ui.GetComponentInChildren<UIInGameNotification>();
         for (int i = 0; i < 4; i++)
         {
             notification.Show("line " + i);
@@ -146,11 +147,11 @@ public class Rules
     {
         Jobs.Room();
         Tornado.SpawnTo(Vector3.zero);
-        Scene.game.GetComponent<OnlineGameController>().StartGame();
+        game.GetComponent<OnlineGameController>().StartGame();
         Assert.Null(GameObject.Find("Weather/Tornado"));
-        Scene.map.isDojo = true;
+        map.isDojo = true;
         Vector2 wind = OnlineGameRoundController.wind;
-        Scene.Fire("WindChanger", 90, 0.1f);
+        Fire("WindChanger", 90, 0.1f);
         Assert.Equal(wind, OnlineGameRoundController.wind);
     }
 

@@ -1,4 +1,4 @@
-// Stand-in for the LeanTween tweening kit: move, moveX and scale tweens that really run, advanced once a frame by the Host loop.
+// Stand-in for LeanTween: move, moveX and scale tweens that really run, stepped each frame by Host.
 using System;
 using System.Collections.Generic;
 using UnityEngine;
@@ -48,12 +48,10 @@ public static class LeanTween
         }
     }
 
-    static float Ease(LeanTweenType e, float t) {
-        switch (e) {
-            case LeanTweenType.easeInOutCubic: return t < 0.5f ? 4 * t * t * t : 1 - MathF.Pow(2 - 2 * t, 3) / 2;
-            case LeanTweenType.easeOutElastic: return MathF.Pow(2, -10 * t) * MathF.Sin((10 * t - 0.75f) * 2 * MathF.PI / 3) + 1;
-            case LeanTweenType.easeInBack: return 2.70158f * t * t * t - 1.70158f * t * t;
-            default: return t;
-        }
-    }
+    static float Ease(LeanTweenType e, float t) => e switch {
+        LeanTweenType.easeInOutCubic => t < 0.5f ? 4 * t * t * t : 1 - MathF.Pow(2 - 2 * t, 3) / 2,
+        LeanTweenType.easeOutElastic => MathF.Pow(2, -10 * t) * MathF.Sin((10 * t - 0.75f) * 2 * MathF.PI / 3) + 1,
+        LeanTweenType.easeInBack => 2.70158f * t * t * t - 1.70158f * t * t,
+        _ => t
+    };
 }

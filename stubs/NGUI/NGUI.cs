@@ -1,4 +1,4 @@
-// Stand-in for the NGUI interface kit: UILabel, UISprite and NGUITools.DestroyChildren.
+// Stand-in for the NGUI kit: UILabel, UISprite and NGUITools.DestroyChildren.
 using UnityEngine;
 
 public class UILabel : MonoBehaviour
@@ -11,8 +11,7 @@ public class UILabel : MonoBehaviour
 public class UISprite : MonoBehaviour
 {
     public int width;
-    float fill = 1f;
-    public float fillAmount { get => fill; set => fill = Mathf.Clamp01(value); }
+    public float fillAmount { get; set => field = Mathf.Clamp01(value); } = 1f;
 }
 
 public static class NGUITools

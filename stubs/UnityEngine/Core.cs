@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine's object model: Object, GameObject, Component, Behaviour, MonoBehaviour, Transform, coroutines.
+// Stand-in for Unity's object model: Object, GameObject, components, Transform, coroutines.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -11,8 +11,7 @@ public class Object
     static int ids;
     internal int id = ++ids;
     internal bool destroyed;
-    string _name = "";
-    public virtual string name { get => _name; set => _name = value; }
+    public virtual string name { get; set; } = "";
     internal static bool Dead(Object o) => o is null || o.destroyed;
     public static bool operator ==(Object a, Object b) => Dead(a) ? Dead(b) : !Dead(b) && ReferenceEquals(a, b);
     public static bool operator !=(Object a, Object b) => !(a == b);
@@ -25,9 +24,6 @@ public class Object
     public static T Instantiate<T>(T original) where T : Object => (T)Host.Clone(original);
     public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object => (T)Host.Clone(original, null, position, rotation);
     public static T Instantiate<T>(T original, Transform parent) where T : Object => (T)Host.Clone(original, parent);
-    public static Object Instantiate(Object original) => Instantiate<Object>(original);
-    public static Object Instantiate(Object original, Vector3 position, Quaternion rotation) => Instantiate<Object>(original, position, rotation);
-    public static Object Instantiate(Object original, Transform parent) => Instantiate<Object>(original, parent);
     public static T[] FindObjectsOfType<T>() =>
         Host.all.Where(g => g.activeInHierarchy).SelectMany(g => g.comps.Cast<object>().Prepend(g)).OfType<T>().ToArray();
 }
@@ -41,7 +37,7 @@ public class GameObject : Object
     public string tag = "Untagged";
     public GameObject(string name) { this.name = name; comps.Add(transform = new Transform { go = this }); Host.all.Add(this); }
     public bool activeSelf => active;
-    // A prefab asset (Host.Prefab) and everything under it is never active in hierarchy.
+    // A prefab (Host.Prefab) and all under it are never active in hierarchy.
     public bool activeInHierarchy => active && !destroyed && (transform._parent is null ? !asset : transform._parent.go.activeInHierarchy);
     public void SetActive(bool value) { if (active != value) { active = value; Host.Refresh(this); } }
     public T AddComponent<T>() where T : Component => (T)Host.Add(this, typeof(T));
@@ -100,10 +96,9 @@ public class MonoBehaviour : Behaviour
     void Stop(Func<Coroutine, bool> which) { foreach (var c in Host.cos) if (ReferenceEquals(c.owner, this) && which(c)) c.done = true; }
 }
 
-public sealed class WaitForSeconds
+public sealed class WaitForSeconds(float seconds)
 {
-    internal float seconds;
-    public WaitForSeconds(float seconds) { this.seconds = seconds; }
+    internal float seconds = seconds;
 }
 
 public sealed class Coroutine
@@ -111,12 +106,12 @@ public sealed class Coroutine
     internal MonoBehaviour owner;
     internal IEnumerator root;
     internal readonly Stack<IEnumerator> stack = new();
-    internal float until;
-    internal Coroutine wait;
-    internal int frame;
+    float until;
+    Coroutine wait;
+    int frame;
     internal bool done;
     internal bool Ready => frame != Time.frameCount && (wait == null || wait.done) && Time.time + 1e-4f >= until;
-    // Runs to the next yield: null waits a frame, WaitForSeconds until its time, a Coroutine until it ends; an IEnumerator runs nested.
+    // Runs to the next yield: null waits a frame, WaitForSeconds its time, a Coroutine its end; IEnumerators nest.
     internal void Step() {
         frame = Time.frameCount; until = 0; wait = null;
         try {
@@ -138,7 +133,7 @@ public class Transform : Component, IEnumerable
     internal Transform _parent;
     internal readonly List<Transform> kids = new();
     public Vector3 localPosition, localEulerAngles, localScale = Vector3.one;
-    // World values are the parent's world values plus the local ones: parents' rotation and scale are NOT applied.
+    // World = parent's world + local: parents' rotation and scale are NOT applied.
     public Vector3 position {
         get => _parent is null ? localPosition : _parent.position + localPosition;
         set => localPosition = _parent is null ? value : value - _parent.position;

@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine's UnityAction delegates and the FormerlySerializedAs attribute.
+// Stand-in for Unity's UnityAction delegates and the FormerlySerializedAs attribute.
 namespace UnityEngine.Events
 {
     public delegate void UnityAction();

@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine's player loop, the host's side only (Host.Frame/Run/Clear/Prefab), plus Time, Input and Debug.
+// Stand-in for Unity's player loop, run by the host (Host.Frame/Run/Clear/Prefab); plus Time, Input, Debug.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -16,7 +16,7 @@ public static class Host
     static readonly Dictionary<(Type, string), MethodInfo> methods = new();
     const BindingFlags Fields = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly;
 
-    // An asset, not in the scene: it and what is under it get no messages, no physics, are not found; Instantiate copies it into the scene.
+    // An asset outside the scene: it and its children get no messages or physics, are not found; Instantiate copies it in.
     public static GameObject Prefab(string name) => new(name) { asset = true };
 
     public static void Run(float seconds) { for (int n = Mathf.RoundToInt(seconds / Time.deltaTime); n > 0; n--) Frame(); }
@@ -38,7 +38,7 @@ public static class Host
         Input.mouseDown = Input.mouseUp = false;
     }
 
-    // Destroys every scene object now; forgets prefabs, coroutines, tweens, trigger pairs, pending destroys; resets Time and Input.
+    // Destroys every object now, prefabs too; forgets coroutines, tweens, trigger pairs, destroys due; resets Time, Input.
     public static void Clear() {
         while (all.Count > 0) Kill(all[0].transform.root.go);
         pending.Clear(); cos.Clear(); LeanTween.Clear(); Physics2D.pairs.Clear();
@@ -52,8 +52,8 @@ public static class Host
 
     internal static void Log(Exception e) => Debug.LogError(e.GetType().Name + ": " + e.Message);
 
-    // Calls the named method (any visibility, own or base type) that takes no parameter or one.
-    internal static void Send(Component c, string name, object arg = null) {
+    // Any visibility, own or inherited, with no parameter or one.
+    static void Send(Component c, string name, object arg = null) {
         var t = c.GetType();
         if (!methods.TryGetValue((t, name), out var m)) {
             for (var b = t; b != null && m == null; b = b.BaseType)
@@ -74,11 +74,11 @@ public static class Host
         foreach (var k in g.transform.kids.ToArray()) Refresh(k.go);
     }
 
-    // Brings a component's Awake / OnEnable / OnDisable state in line with its object's activity; inactive objects lose their coroutines.
+    // Sends Awake / OnEnable / OnDisable as the object's activity requires; inactive objects lose their coroutines.
     internal static void Refresh(Component c) {
         if (c.destroyed) return;
         if (!c.awoken && c.go.activeInHierarchy) { c.awoken = true; Send(c, "Awake"); }
-        bool on = c.go.activeInHierarchy, want = on && !c.destroyed && (c is not Behaviour b || b.on);
+        bool on = c.go.activeInHierarchy, want = on && (c is not Behaviour b || b.on);
         if (!on) (c as MonoBehaviour)?.StopAllCoroutines();
         if (want != c.live) Send(c, (c.live = want) ? "OnEnable" : "OnDisable");
     }
@@ -87,7 +87,7 @@ public static class Host
         var c = (Component)Activator.CreateInstance(t, true);
         g.comps.Add(c);
         c.go = g;
-        // Null [Serializable] class fields that Unity would serialize are created, as its serializer does.
+        // Null serialized fields of [Serializable] classes are filled, as Unity's serializer does.
         for (var b = t; Own(b); b = b.BaseType)
             foreach (var f in b.GetFields(Fields))
                 if ((f.IsPublic || f.IsDefined(typeof(SerializeField))) && f.GetValue(c) == null && !f.FieldType.IsAbstract
@@ -97,11 +97,11 @@ public static class Host
         return c;
     }
 
-    // Fields copied by Instantiate and scanned by AddComponent: those of the component's own classes, and Behaviour.enabled.
+    // Classes whose fields Instantiate copies and AddComponent scans: all below Component, so Behaviour.enabled too.
     static bool Own(Type t) => t != null && t != typeof(Component);
 
-    // OnDisable (if live) then OnDestroy (if awoken) for the object's components, children too; then it is gone.
-    internal static void Kill(Object o) {
+    // OnDisable (if live) then OnDestroy (if awoken) for its components, children's too; then it is gone.
+    static void Kill(Object o) {
         if (Object.Dead(o) || o is Transform) return;
         var gos = o is GameObject g ? Tree(g) : new();
         var cs = o is Component one ? new() { one } : gos.SelectMany(x => x.comps).ToList();
@@ -152,7 +152,7 @@ public static class Host
             foreach (var f in t.GetFields(Fields)) f.SetValue(d, Dup(f.GetValue(s)));
     }
 
-    // Unity objects inside the copied tree are re-pointed at the copies; arrays, List<> and [Serializable] game classes are copied deep.
+    // Objects in the copied tree map to their copies; arrays, List<> and [Serializable] game classes copy deep.
     static object Dup(object v) {
         if (v == null || v is Object && !map.ContainsKey(v) || v is Delegate) return v;
         if (map.TryGetValue(v, out var r)) return r;
@@ -179,7 +179,7 @@ public static class Time
 
 public static class Input
 {
-    // Set by the host before a frame; the button flags are cleared after that frame. Button 0 only.
+    // Set by the host before a frame; the button flags clear after it. Button 0 only.
     public static bool mouseDown, mouseUp;
     public static Vector3 mousePosition { get; set; }
     public static bool GetMouseButtonDown(int button) => button == 0 && mouseDown;

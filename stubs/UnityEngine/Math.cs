@@ -1,6 +1,7 @@
-// Stand-in for the Unity engine's value types and math helpers: Vector2, Vector3, Quaternion, Mathf, Random, Color.
+// Stand-in for Unity's value types and math: Vector2, Vector3, Quaternion, Mathf, Random, Color.
 using System;
 using System.Globalization;
+using System.Numerics;
 
 namespace UnityEngine;
 
@@ -9,23 +10,14 @@ public struct Vector2
     public float x, y;
     public Vector2(float x, float y) { this.x = x; this.y = y; }
     public static Vector2 zero => new(0, 0);
-    public static Vector2 one => new(1, 1);
     public static Vector2 up => new(0, 1);
-    public static Vector2 down => new(0, -1);
-    public static Vector2 right => new(1, 0);
-    public static Vector2 left => new(-1, 0);
     public float magnitude => ((Vector3)this).magnitude;
     public Vector2 normalized => ((Vector3)this).normalized;
     public static float Distance(Vector2 a, Vector2 b) => (a - b).magnitude;
-    public static float Angle(Vector2 from, Vector2 to) => Vector3.Angle(from, to);
-    public static Vector2 Normalize(Vector2 v) => v.normalized;
-    public static Vector2 MoveTowards(Vector2 current, Vector2 target, float maxDelta) => Vector3.MoveTowards(current, target, maxDelta);
     public static Vector2 operator +(Vector2 a, Vector2 b) => new(a.x + b.x, a.y + b.y);
     public static Vector2 operator -(Vector2 a, Vector2 b) => new(a.x - b.x, a.y - b.y);
-    public static Vector2 operator -(Vector2 a) => new(-a.x, -a.y);
-    public static Vector2 operator *(Vector2 a, float d) => new(a.x * d, a.y * d);
-    public static Vector2 operator *(float d, Vector2 a) => a * d;
-    public static Vector2 operator /(Vector2 a, float d) => new(a.x / d, a.y / d);
+    public static Vector2 operator *(Vector2 a, float d) => (Vector3)a * d;
+    public static Vector2 operator /(Vector2 a, float d) => (Vector3)a / d;
     public static bool operator ==(Vector2 a, Vector2 b) => (Vector3)a == (Vector3)b;
     public static bool operator !=(Vector2 a, Vector2 b) => !(a == b);
     public static implicit operator Vector3(Vector2 v) => new(v.x, v.y, 0);
@@ -43,9 +35,7 @@ public struct Vector3
     public static Vector3 zero => new(0, 0, 0);
     public static Vector3 one => new(1, 1, 1);
     public static Vector3 up => new(0, 1, 0);
-    public static Vector3 down => new(0, -1, 0);
     public static Vector3 right => new(1, 0, 0);
-    public static Vector3 left => new(-1, 0, 0);
     static float Dot(Vector3 a, Vector3 b) => a.x * b.x + a.y * b.y + a.z * b.z;
     public float magnitude => MathF.Sqrt(Dot(this, this));
     public Vector3 normalized => magnitude > 1e-5f ? this / magnitude : zero;
@@ -69,9 +59,7 @@ public struct Vector3
     }
     public static Vector3 operator +(Vector3 a, Vector3 b) => new(a.x + b.x, a.y + b.y, a.z + b.z);
     public static Vector3 operator -(Vector3 a, Vector3 b) => new(a.x - b.x, a.y - b.y, a.z - b.z);
-    public static Vector3 operator -(Vector3 a) => new(-a.x, -a.y, -a.z);
     public static Vector3 operator *(Vector3 a, float d) => new(a.x * d, a.y * d, a.z * d);
-    public static Vector3 operator *(float d, Vector3 a) => a * d;
     public static Vector3 operator /(Vector3 a, float d) => new(a.x / d, a.y / d, a.z / d);
     public static bool operator ==(Vector3 a, Vector3 b) => Dot(a - b, a - b) < 1e-10f;
     public static bool operator !=(Vector3 a, Vector3 b) => !(a == b);
@@ -92,24 +80,19 @@ public static class Mathf
 {
     public const float PI = MathF.PI, Infinity = float.PositiveInfinity, NegativeInfinity = float.NegativeInfinity;
     public const float Deg2Rad = PI / 180f, Rad2Deg = 180f / PI;
-    public static float Min(float a, float b) => a < b ? a : b;
-    public static int Min(int a, int b) => a < b ? a : b;
-    public static float Max(float a, float b) => a > b ? a : b;
-    public static int Max(int a, int b) => a > b ? a : b;
-    public static float Abs(float f) => Math.Abs(f);
-    public static int Abs(int i) => Math.Abs(i);
-    public static float Clamp(float v, float min, float max) => v < min ? min : v > max ? max : v;
-    public static int Clamp(int v, int min, int max) => v < min ? min : v > max ? max : v;
+    // Generic for Unity's float and int overloads.
+    public static T Min<T>(T a, T b) where T : INumber<T> => a < b ? a : b;
+    public static T Max<T>(T a, T b) where T : INumber<T> => a > b ? a : b;
+    public static T Abs<T>(T v) where T : INumber<T> => T.Abs(v);
+    public static T Clamp<T>(T v, T min, T max) where T : INumber<T> => v < min ? min : v > max ? max : v;
     public static float Clamp01(float v) => Clamp(v, 0, 1);
     public static int RoundToInt(float f) => (int)MathF.Round(f);
     public static int FloorToInt(float f) => (int)MathF.Floor(f);
     public static float Atan2(float y, float x) => MathF.Atan2(y, x);
     public static float Sin(float f) => MathF.Sin(f);
     public static float Cos(float f) => MathF.Cos(f);
-    public static float Tan(float f) => MathF.Tan(f);
     public static float Sqrt(float f) => MathF.Sqrt(f);
     public static float Sign(float f) => f >= 0 ? 1 : -1;
-    public static float Lerp(float a, float b, float t) => a + (b - a) * Clamp01(t);
 }
 
 public static class Random

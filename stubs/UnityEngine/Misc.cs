@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine's smaller parts: Camera, Animation, assets, Resources, layers, Application, Network, attributes.
+// Stand-in for Unity's smaller parts: Camera, Animation, assets, Resources, layers, Application, Network, attributes.
 using System;
 using System.IO;
 using System.Linq;
@@ -11,9 +11,9 @@ public class Camera : Behaviour
     public bool orthographic;
     public static Camera main => Host.Live<Camera>().FirstOrDefault(c => c.CompareTag("MainCamera"));
 
-    // Size of the view at depth z; the camera sits at its position looking toward +z.
+    // View size at depth z; the camera looks toward +z.
     Vector2 Span(float z) {
-        float h = orthographic ? 2 * orthographicSize : 2 * z * Mathf.Tan(fieldOfView * Mathf.Deg2Rad / 2);
+        float h = orthographic ? 2 * orthographicSize : 2 * z * MathF.Tan(fieldOfView * Mathf.Deg2Rad / 2);
         return new(h * aspect, h);
     }
     public Vector3 WorldToViewportPoint(Vector3 position) {
@@ -33,7 +33,6 @@ public class Animation : Behaviour
     public AnimationClip clip;
     public bool playAutomatically = true;
     string playing;
-    public bool isPlaying => playing != null;
     public void Play() { if (clip != null) playing = clip.name; }
     public void Play(string animation) => playing = animation;
     public void Stop() => playing = null;
@@ -43,11 +42,7 @@ public class Animation : Behaviour
 
 public class AnimationClip : Object { }
 
-public class Texture2D : Object
-{
-    public int width, height;
-    public Texture2D(int width, int height) { this.width = width; this.height = height; }
-}
+public class Texture2D : Object { }
 
 public class ParticleSystem : Component { public Color startColor = new(1, 1, 1); }
 
@@ -72,7 +67,7 @@ public struct LayerMask
 
 public static class Application { public static bool isPlaying => true; }
 
-// No game server here: never server or client; Instantiate is local.
+// No server here: neither server nor client; Instantiate is local.
 public static class Network
 {
     public static bool isServer => false;

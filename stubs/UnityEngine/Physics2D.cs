@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine's 2D physics, plain: bodies move by velocity and gravity, triggers fire, no collision response; plus the 3D collider types.
+// Stand-in for Unity's 2D physics: velocity, gravity and triggers, no collision response; plus 3D collider types.
 using System.Collections.Generic;
 using System.Linq;
 
@@ -13,7 +13,7 @@ public class Rigidbody2D : Component
     public RigidbodyType2D bodyType = RigidbodyType2D.Dynamic;
 }
 
-// Shapes are centred on the transform's world position, axis-aligned; scale and rotation are ignored.
+// Axis-aligned, centred on the transform's world position; scale and rotation are ignored.
 public class Collider2D : Behaviour
 {
     public bool isTrigger;
@@ -24,7 +24,7 @@ public class Collider2D : Behaviour
 
 public class CircleCollider2D : Collider2D { public float radius = 0.5f; }
 
-public class BoxCollider2D : Collider2D { public Vector2 size = Vector2.one; }
+public class BoxCollider2D : Collider2D { public Vector2 size = new(1, 1); }
 
 public class Collider : Component { }
 
@@ -37,7 +37,7 @@ public static class Physics2D
     public static Collider2D OverlapCircle(Vector2 point, float radius, int layerMask) =>
         Host.Live<Collider2D>().FirstOrDefault(c => (layerMask & 1 << c.gameObject.layer) != 0 && Hit(point, radius, Vector2.zero, c));
 
-    // Shape (p, r, h) against collider c; r < 0 means a box of half size h, else a circle of radius r. Touching is not overlapping.
+    // Shape (p, r, h) vs collider c: r < 0 is a box of half size h, else a circle of radius r. Touching is no hit.
     static bool Hit(Vector2 p, float r, Vector2 h, Collider2D c) {
         float s = c.R;
         Vector2 d = p - (Vector2)c.transform.position, k = c.H;
@@ -72,7 +72,7 @@ public static class Physics2D
 
     static void Pair((Collider2D a, Collider2D b) p, string msg) { Tell(p.a, p.b, msg); Tell(p.b, p.a, msg); }
 
-    // To the collider's object and to its rigidbody's object, each only while still active.
+    // To the collider's object and its rigidbody's, each only while active.
     static void Tell(Collider2D a, Collider2D b, string msg) {
         if (a.gameObject.activeInHierarchy) Host.SendAll(a.gameObject, msg, b);
         var r = a.attachedRigidbody;
