@@ -292,7 +292,7 @@ public class Jobs
     }
 
     // Tutorial 1 started and moved on to its drag step.
-    public static void ToDragStep()
+    internal static void ToDragStep()
     {
         Build();
         TutorialManager.CallMethod(tutorials[0].gameObject, TutorialCall.Method.Start);
