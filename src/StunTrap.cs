@@ -18,6 +18,7 @@ public class StunTrap : Trap
 
         // Snapping the tank onto the trap pins it in place before the explosion and animation run.
         tank.myTF.position = _myTF.position;
+        _myCollider.enabled = false;
         StartCoroutine(ExplodeCoroutine());
     }
 

@@ -203,6 +203,10 @@ public class Jobs
         robot.TeleportTo(new Vector2(-8.5f, 0.3f));
         Host.Run(0.1f);
         Assert.Equal((Vector2)trap.transform.position, robot.GetPosition());
+        robot.TeleportTo(new Vector2(-20, 0.3f));
+        Host.Run(0.1f);
+        robot.TeleportTo(trap.transform.position);
+        Host.Run(0.1f);
         Assert.Equal(robot.hpController.maxHP - 80, robot.hpController.hp);
     }
 
