@@ -1,4 +1,3 @@
-using System;
 using System.Collections;
 using UnityEngine;
 
@@ -12,7 +11,7 @@ public class TutorialOnClick : TutorialHighlight
     public AnimationClip animationClip;
     public string animationPath;
     public TutorialCall.Function function = TutorialCall.Function.OnClick;
-    private Animation _addedAniamtion;
+    private Animation _addedAnimation;
     private TutorialCall _addedTC;
 
     public override bool Init()
@@ -40,53 +39,53 @@ public class TutorialOnClick : TutorialHighlight
         // In edit mode only the panel is set up, so no components are added to the scene.
         if (!Application.isPlaying)
             return;
-        StartCoroutine(this.AddOnClickCallCoroutine());
-        this.PlayAnimation();
+        StartCoroutine(AddOnClickCallCoroutine());
+        PlayAnimation();
     }
 
     private IEnumerator AddOnClickCallCoroutine()
     {
         // Until this wait ends, the target has no TutorialCall, so input on it cannot complete the
         // step yet.
-        yield return (object) new WaitForSeconds(this.addOnClickCallWaitSeconds);
-        this.AddOnClickCall();
+        yield return new WaitForSeconds(addOnClickCallWaitSeconds);
+        AddOnClickCall();
     }
 
     private void AddOnClickCall()
     {
-        this._addedTC = this.targetTF.gameObject.AddComponent<TutorialCall>();
-        this._addedTC.callOnFunction = this.function;
-        this._addedTC.methodToCall = TutorialCall.Method.Complete;
+        _addedTC = targetTF.gameObject.AddComponent<TutorialCall>();
+        _addedTC.callOnFunction = function;
+        _addedTC.methodToCall = TutorialCall.Method.Complete;
     }
 
     private void PlayAnimation()
     {
-        if (this.animationClip == null)
+        if (animationClip == null)
             return;
-        Transform transform = this.targetTF;
-        if (!string.IsNullOrEmpty(this.animationPath))
-            transform = TransformUtils.GetTransformByPath(this.animationPath, '/');
-        if (transform == null)
+        Transform animTF = targetTF;
+        if (!string.IsNullOrEmpty(animationPath))
+            animTF = TransformUtils.GetTransformByPath(animationPath, '/');
+        if (animTF == null)
             return;
-        Animation component = transform.GetComponent<Animation>();
-        if ((UnityEngine.Object) component != (UnityEngine.Object) null)
+        Animation anim = animTF.GetComponent<Animation>();
+        if (anim != null)
         {
-            component.clip = this.animationClip;
-            component.Play();
+            anim.clip = animationClip;
+            anim.Play();
         }
         else
         {
             // Replaces an Animation added by an earlier call so repeated calls do not stack
             // components.
-            if ((UnityEngine.Object) this._addedAniamtion != (UnityEngine.Object) null)
-                UnityEngine.Object.Destroy((UnityEngine.Object) this._addedAniamtion);
-            this._addedAniamtion = transform.gameObject.AddComponent<Animation>();
-            this._addedAniamtion.clip = this.animationClip;
-            this._addedAniamtion.playAutomatically = true;
+            if (_addedAnimation != null)
+                Destroy(_addedAnimation);
+            _addedAnimation = animTF.gameObject.AddComponent<Animation>();
+            _addedAnimation.clip = animationClip;
+            _addedAnimation.playAutomatically = true;
             // Turning the object off and on starts the new Animation, because playAutomatically
             // plays the clip when it is enabled.
-            transform.gameObject.SetActive(false);
-            transform.gameObject.SetActive(true);
+            animTF.gameObject.SetActive(false);
+            animTF.gameObject.SetActive(true);
         }
     }
 
@@ -97,10 +96,9 @@ public class TutorialOnClick : TutorialHighlight
     public override void Reset()
     {
         base.Reset();
-        if ((UnityEngine.Object) this._addedTC != (UnityEngine.Object) null)
-            UnityEngine.Object.Destroy((UnityEngine.Object) this._addedTC);
-        if (!((UnityEngine.Object) this._addedAniamtion != (UnityEngine.Object) null))
-            return;
-        UnityEngine.Object.Destroy((UnityEngine.Object) this._addedAniamtion);
+        if (_addedTC != null)
+            Destroy(_addedTC);
+        if (_addedAnimation != null)
+            Destroy(_addedAnimation);
     }
 }

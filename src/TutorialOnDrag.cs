@@ -1,4 +1,3 @@
-using System;
 using UnityEngine;
 
 public class TutorialOnDrag : TutorialHighlight
@@ -10,7 +9,7 @@ public class TutorialOnDrag : TutorialHighlight
     public override void SetTutorialPanel()
     {
         base.SetTutorialPanel();
-        this.tutorialPanel.SetHandAnimation("HandDrag");
+        tutorialPanel.SetHandAnimation("HandDrag");
     }
 
     /// <summary>
@@ -21,13 +20,13 @@ public class TutorialOnDrag : TutorialHighlight
     protected override void DoUpdate()
     {
         if (Input.GetMouseButtonDown(0))
-            this._dragStartPos = Input.mousePosition;
+            _dragStartPos = Input.mousePosition;
         if (!Input.GetMouseButtonUp(0))
             return;
-        float num1 = Vector3.Distance(Input.mousePosition, this._dragStartPos);
-        float num2 = Mathf.Abs(Vector3.Angle(Vector3.right, Vector3.Normalize(Input.mousePosition - this._dragStartPos)) - this.dragDirectionAngle);
-        if ((double) num1 < (double) this.dragDistance || (double) num2 >= 45.0)
+        float dragLength = Vector3.Distance(Input.mousePosition, _dragStartPos);
+        float angleOffset = Mathf.Abs(Vector3.Angle(Vector3.right, Vector3.Normalize(Input.mousePosition - _dragStartPos)) - dragDirectionAngle);
+        if (dragLength < dragDistance || angleOffset >= 45f)
             return;
-        this.DoComplete();
+        DoComplete();
     }
 }

@@ -6,6 +6,6 @@ public class TutorialOnHold : TutorialOnClick
     public override void SetTutorialPanel()
     {
         base.SetTutorialPanel();
-        this.tutorialPanel.SetHandAnimation("HandHold");
+        tutorialPanel.SetHandAnimation("HandHold");
     }
 }
