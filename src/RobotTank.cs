@@ -191,8 +191,8 @@ public class RobotTank : Tank
         // Rating is capped at 3000, so the extra delay shrinks from 10s to 0. At rating 0 the next
         // shot comes 5–22s later, at 1500 it comes 5–17s later, and at 3000 or more it comes 5–12s
         // later.
-        float probability = 1f - Mathf.Min(aiController.rating, 3000) / 3000f;
-        _nextShootTime = _lastShootTime + Random.Range(5f, 12f + 10f * probability);
+        float extraDelayRatio = 1f - Mathf.Min(aiController.rating, 3000) / 3000f;
+        _nextShootTime = _lastShootTime + Random.Range(5f, 12f + 10f * extraDelayRatio);
     }
 
     public override void DoDying()

@@ -84,7 +84,7 @@ public class TankBullet : TankShot
             // is spawned.
             bInfo.SetEndVelocityX(_myRB.velocity.x);
         }
-        GameObject obj = (GameObject)Instantiate(explosionDamagePrefab, _myTF.position, Quaternion.identity);
+        GameObject obj = Instantiate(explosionDamagePrefab, _myTF.position, Quaternion.identity);
         // A random suffix from 1 to 999 keeps simultaneous damage objects from sharing a name.
         obj.name = explosionDamagePrefab.name + Random.Range(1, 1000);
         BulletDamage damageObj = obj.GetComponent<BulletDamage>();

@@ -6,10 +6,6 @@ using UnityEngine;
 /// </summary>
 public abstract class TutorialValidator : MonoBehaviour
 {
-    protected TutorialValidator()
-    {
-    }
-
     public virtual bool IsValidated()
     {
         return true;

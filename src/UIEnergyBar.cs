@@ -133,7 +133,7 @@ public class UIEnergyBar : UIBase
     {
         // Ten energy fills the bar, e.g. 4 energy gives 4 / 10 * 285 = 114 px; values above 10
         // overflow the width.
-        int width = (int)((float)energy / 10f * BAR_WIDTH);
+        int width = (int)(energy / 10f * BAR_WIDTH);
 
         // A zero width is hidden rather than drawn, since zero energy has nothing to show.
         _energyBarSprite.enabled = width > 0;
