@@ -9,7 +9,7 @@ using Random = UnityEngine.Random;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
-// One short test a job of shared/JOBS.md, on the scene the start builds.
+// One short test for each thing the game does, on the scene the start builds.
 public class Jobs
 {
     // The core tutorials done and a room entered; then, if place, me at myX and the robot held still at robotX.
@@ -56,7 +56,7 @@ public class Jobs
     }
 
     [Fact]
-    public void Job01_RobotJoinsWithTeamSpawnRatingLevelAndCharacter()
+    public void RobotJoinsWithTeamSpawnRatingLevelAndCharacter()
     {
         RobotTank robot = Room(place: false);
         Assert.Equal(Team.Blue, robot.stateController.team);
@@ -66,7 +66,7 @@ public class Jobs
     }
 
     [Fact]
-    public void Job02_RobotMovesTowardMeAndFiresOnItsTimer()
+    public void RobotMovesTowardMeAndFiresOnItsTimer()
     {
         RobotTank robot = Room(-30, 30);
         robot.gunController.isEnabled = true;
@@ -76,7 +76,7 @@ public class Jobs
     }
 
     [Fact]
-    public void Job03_RobotRevivesAtASafePointFourToEightSecondsAfterDying()
+    public void RobotRevivesAtASafePointFourToEightSecondsAfterDying()
     {
         RobotTank robot = Room();
         robot.Damage(10000, me);
@@ -86,7 +86,7 @@ public class Jobs
     }
 
     [Fact]
-    public void Job04_RobotEmotesAfterBeingKilled()
+    public void RobotEmotesAfterBeingKilled()
     {
         RobotTank robot = Room();
         robot.tankAI.emotionChance = 1f;
@@ -98,7 +98,7 @@ public class Jobs
     }
 
     [Fact]
-    public void Job05_CannonShellDamagesTheTankItHitsAndGoesBackToThePool()
+    public void CannonShellDamagesTheTankItHitsAndGoesBackToThePool()
     {
         RobotTank robot = Room();
         TankShot shell = Lob("Shell", robot);
@@ -108,7 +108,7 @@ public class Jobs
     }
 
     [Fact]
-    public void Job06_GunBulletFliesToItsDestinationAndDespawns()
+    public void GunBulletFliesToItsDestinationAndDespawns()
     {
         Room();
         TankGunBullet bullet = (TankGunBullet)Fire("Gun", 90, 0.1f);
@@ -118,7 +118,7 @@ public class Jobs
     }
 
     [Fact]
-    public void Job07_LaserExplodesOnTheTankAndOnTheFloor()
+    public void LaserExplodesOnTheTankAndOnTheFloor()
     {
         RobotTank robot = Room();
         Lob("Laser", robot);
@@ -127,7 +127,7 @@ public class Jobs
     }
 
     [Fact]
-    public void Job08_SliceBeamCutsFromWhereItWasEnabledToWhereItDespawned()
+    public void SliceBeamCutsFromWhereItWasEnabledToWhereItDespawned()
     {
         TankShot slice = Lob("Slice", Room());
         Vector2 start = slice.transform.position;
@@ -139,7 +139,7 @@ public class Jobs
     }
 
     [Fact]
-    public void Job09_TeleportBulletMovesItsShooterTenUnitsAboveWhereItLands()
+    public void TeleportBulletMovesItsShooterTenUnitsAboveWhereItLands()
     {
         TankShot bullet = Lob("Teleport", Room());
         Until(() => me.GetPosition().y > 5, 4);
@@ -147,7 +147,7 @@ public class Jobs
     }
 
     [Fact]
-    public void Job10_SwapBulletSwapsShooterAndTheTankItHits()
+    public void SwapBulletSwapsShooterAndTheTankItHits()
     {
         RobotTank robot = Room();
         TankShot bullet = Lob("Swap", robot);
@@ -157,7 +157,7 @@ public class Jobs
     }
 
     [Fact]
-    public void Job11_TornadoBulletSetsAGustAtItsLandingXForTwentySeconds()
+    public void TornadoBulletSetsAGustAtItsLandingXForTwentySeconds()
     {
         TankShot bullet = Lob("Tornado", Room());
         Until(() => !bullet.gameObject.activeSelf, 4);
@@ -169,7 +169,7 @@ public class Jobs
     }
 
     [Fact]
-    public void Job12_TunnelBulletDigsThroughTheFloorAndExplodesWhereItComesOut()
+    public void TunnelBulletDigsThroughTheFloorAndExplodesWhereItComesOut()
     {
         Room();
         TankBullet tunnel = (TankBullet)Fire("Tunnel", 60, 0.5f);
@@ -180,7 +180,7 @@ public class Jobs
     }
 
     [Fact]
-    public void Job13_TrapSeenByItsOwnerGoesOffOnlyAfterItArms()
+    public void TrapSeenByItsOwnerGoesOffOnlyAfterItArms()
     {
         RobotTank robot = Room();
         Trap trap = (Trap)Fire("Trap", 0, 0.1f);
@@ -194,7 +194,7 @@ public class Jobs
     }
 
     [Fact]
-    public void Job14_StunTrapPinsTheTankThatDrivesOntoItAndExplodes()
+    public void StunTrapPinsTheTankThatDrivesOntoItAndExplodes()
     {
         RobotTank robot = Room();
         TankShot trap = Fire("StunTrap", 0, 0.1f);
@@ -211,7 +211,7 @@ public class Jobs
     }
 
     [Fact]
-    public void Job15_TeleportTrapMovesItsOwnerAboveTheTankThatSetItOff()
+    public void TeleportTrapMovesItsOwnerAboveTheTankThatSetItOff()
     {
         RobotTank robot = Room();
         TankShot trap = Fire("TeleportTrap", 0, 0.1f);
@@ -222,7 +222,7 @@ public class Jobs
     }
 
     [Fact]
-    public void Job16_ShadowHookPullsTheHookedTankToFourUnitsFromTheShooter()
+    public void ShadowHookPullsTheHookedTankToFourUnitsFromTheShooter()
     {
         RobotTank robot = Room(-10, 5);
         Fire("ShadowHook", 0, 0.1f);
@@ -231,7 +231,7 @@ public class Jobs
     }
 
     [Fact]
-    public void Job17_StretchingFistDamagesAndPushesTheFirstEnemyTank()
+    public void StretchingFistDamagesAndPushesTheFirstEnemyTank()
     {
         RobotTank robot = Room(-10, -5);
         Fire("Fist", 0, 0.1f);
@@ -241,7 +241,7 @@ public class Jobs
     }
 
     [Fact]
-    public void Job18_WindChangerSetsANewWindAndPointsTheIndicator()
+    public void WindChangerSetsANewWindAndPointsTheIndicator()
     {
         Room();
         Vector2 oldWind = OnlineGameRoundController.wind;
@@ -251,7 +251,7 @@ public class Jobs
     }
 
     [Fact]
-    public void Job19_FloatTextShowsForItsDurationFadingOut()
+    public void FloatTextShowsForItsDurationFadingOut()
     {
         Build();
         new FloatText("Hello").Show();
@@ -265,7 +265,7 @@ public class Jobs
     }
 
     [Fact]
-    public void Job20_TutorialCallStartsAfterItsFramesAndSeconds()
+    public void TutorialCallStartsAfterItsFramesAndSeconds()
     {
         Build();
         Host.Run(0.06f);
@@ -280,7 +280,7 @@ public class Jobs
     }
 
     [Fact]
-    public void Job21_ClickAndHoldStepsCompleteOnTheirTargetAndARefusedTargetLogsAnError()
+    public void ClickAndHoldStepsCompleteOnTheirTargetAndARefusedTargetLogsAnError()
     {
         Build();
         Host.Run(0.1f);
@@ -305,7 +305,7 @@ public class Jobs
     }
 
     [Fact]
-    public void Job22_DragStepCompletesOnALongEnoughDragTheSetWayOnly()
+    public void DragStepCompletesOnALongEnoughDragTheSetWayOnly()
     {
         ToDragStep();
         Drag(new Vector3(300, 300), new Vector3(450, 300));
@@ -315,7 +315,7 @@ public class Jobs
     }
 
     [Fact]
-    public void Job23_DojoValidatorStartsATutorialInTheDojoOnly()
+    public void DojoValidatorStartsATutorialInTheDojoOnly()
     {
         Build();
         map.isDojo = false;
@@ -327,7 +327,7 @@ public class Jobs
     }
 
     [Fact]
-    public void Job24_AchievementsPageHasASlotPerAchievementAndToggles()
+    public void AchievementsPageHasASlotPerAchievementAndToggles()
     {
         Build();
         Host.Frame();
@@ -341,7 +341,7 @@ public class Jobs
     }
 
     [Fact]
-    public void Job25_EndingSlotsShowNameScoreTankAndRating()
+    public void EndingSlotsShowNameScoreTankAndRating()
     {
         RobotTank robot = Room();
         robot.Damage(10000, me);
@@ -355,7 +355,7 @@ public class Jobs
     }
 
     [Fact]
-    public void Job26_EnergyBarRefillsWhileMyTankLivesAndEmptiesOnDeath()
+    public void EnergyBarRefillsWhileMyTankLivesAndEmptiesOnDeath()
     {
         RobotTank robot = Room();
         UISprite bar = ui.transform.Find("EnergyBar/Bar").GetComponent<UISprite>();
@@ -368,7 +368,7 @@ public class Jobs
     }
 
     [Fact]
-    public void Job27_HPBarFollowsMyTanksHP()
+    public void HPBarFollowsMyTanksHP()
     {
         RobotTank robot = Room();
         me.Damage(100, robot);
@@ -376,7 +376,7 @@ public class Jobs
     }
 
     [Fact]
-    public void Job28_HUDTextsShowTheDamageAndMyDamageScore()
+    public void HUDTextsShowTheDamageAndMyDamageScore()
     {
         RobotTank robot = Room();
         Lob("Shell", robot);
@@ -387,7 +387,7 @@ public class Jobs
     }
 
     [Fact]
-    public void Job29_NotificationLinesLastFourSeconds()
+    public void NotificationLinesLastFourSeconds()
     {
         RobotTank robot = Room();
         robot.Damage(10000, me);
@@ -398,7 +398,7 @@ public class Jobs
     }
 
     [Fact]
-    public void Job30_JoystickMovesMyTankAndHidesAtGameEnd()
+    public void JoystickMovesMyTankAndHidesAtGameEnd()
     {
         Room();
         joystick.OnRightPressed();
@@ -415,7 +415,7 @@ public class Jobs
     }
 
     [Fact]
-    public void Job31_ZoomCameraFramesTheTanksHoldsWhilePoweringAndLocksAtTheEnd()
+    public void ZoomCameraFramesTheTanksHoldsWhilePoweringAndLocksAtTheEnd()
     {
         RobotTank robot = Room();
         Host.Run(6f);
@@ -431,7 +431,7 @@ public class Jobs
     }
 
     [Fact]
-    public void Job32_DataRowsAreReadAndABadRowIsSkipped()
+    public void DataRowsAreReadAndABadRowIsSkipped()
     {
         List<CharacterData> rows = null;
         string log = Log(() => rows = DataReader.Read<CharacterData>("Characters"));

@@ -4,7 +4,7 @@ using UnityEngine;
 using Xunit;
 using static Scene;
 
-// The rules, branches and error paths the jobs rest on.
+// The rules, branches and error paths the game rests on.
 public class Rules
 {
     [Fact]
